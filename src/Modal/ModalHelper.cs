@@ -56,8 +56,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Modal
         {
             ModalParameters parameters = new ModalParameters();
             parameters.Add("Message", errorMessage);
-            // Unlike ShowConfirm, this passes the enum value itself rather than its name.
-            parameters.Add("IconStr", eModalIcon.Error);
+            parameters.Add("IconStr", eModalIcon.Error.ToString());
             var options = new ModalOptions();
             // The result is not awaited, so the caller continues while the dialog is open.
             modal.Show<ModalInfo>(title, parameters, options);

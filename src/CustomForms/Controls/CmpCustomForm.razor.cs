@@ -7,7 +7,6 @@ using Microsoft.JSInterop;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.Entities;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.Layout;
 using MitaLix.Common.Client.Blazor.Entity.CustomForms;
-using MitaLix.Common.Client.Blazor.Entity.Validation;
 using System.Collections.Generic;
 using System.Linq;
 using MitaLix.Common.Client.Blazor.Entity.CustomForms.Adapters;

@@ -5,6 +5,7 @@ using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.Entities;
 using MitaLix.Common.Client.Blazor.Entity.CustomForms;
 using MitaLix.Common.Client.Blazor.Entity.CustomForms.Adapters;
 using MitaLix.Common.Client.Blazor.Entity.CustomForms.Controls;
+using MitaLix.Common.Client.Blazor.Entity.CustomForms.Enums;
 using Microsoft.AspNetCore.Components;
 using System.Threading.Tasks;
 

@@ -1,0 +1,8 @@
+namespace MitaLix.Common.Client.Blazor.Entity.CustomForms.Enums
+{
+    public enum eLengthUnitTypeModel
+    {
+        Pixel,
+        Em,
+    }
+}
