@@ -207,6 +207,16 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 		public async Task<IList<CustomValidationErrorModel>> ValidateFormAsync()
 		{
 			var errors = new List<CustomValidationErrorModel>();
+			var controls = new List<ICustomControlDataHolding>();
+			GetControls<ICustomControlDataHolding>(_pData?.Children, controls, true);
+
+			foreach (var item in controls)
+			{
+				var controlErrors = item.ValidateControl(true);
+				if (controlErrors != null)
+					errors.AddRange(controlErrors);
+				await ((ICustomControl)item).RefreshComponentAsync();
+			}
 			return errors;
 		}
 		/// <summary>
@@ -239,6 +249,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 		{
 			this.InvokeAsync(() =>
 			{
+				if (_pData != null) _pData.IsReRender = false;
 				ResetIsReRender(_pData?.Children);
 
 				this.FormControls = controls;

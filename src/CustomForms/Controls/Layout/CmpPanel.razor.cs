@@ -132,7 +132,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.Layout
                     Children = new List<ComponentBase>();
                 }
 
-                CustomControlRenderHelper.RenderCustomControl(this, builder, Children, this.Controls, this.Values, OnValueChanged, OnConditionalDisplayHandleRequest, _isReRender);
+                CustomControlRenderHelper.RenderCustomControl(this, builder, Children, this.Controls, this.Values, OnConditionalDisplayHandleRequest, OnValueChanged, _isReRender);
                 // Set after the first render so later renders tell the helper the children already
                 // exist.
                 _isReRender = true;

@@ -76,7 +76,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             {
                 __builder.AddContent(26, "        ");
                 __builder.OpenElement(27, "div");
-                __builder.AddAttribute(28, "class", "invalid-feeedback");
+                __builder.AddAttribute(28, "class", "invalid-feedback");
                 __builder.AddContent(29, _invalidMessage);
                 __builder.CloseElement();
                 __builder.AddMarkupContent(30, "\r\n");

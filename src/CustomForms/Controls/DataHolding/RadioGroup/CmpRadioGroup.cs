@@ -90,11 +90,12 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             // null or holds no match.
             var g = Values?.FirstOrDefault(v => v.Id == textBox.Id);
 
-            // The render helpers add the text box's attributes after this open call, so the order
-            // of these three lines matters.
+            // The render helpers add the text box's attributes between the open and close calls,
+            // so the order of these lines matters.
             builder.OpenComponent<MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.TextBox.CmpTextBox>(1);
             CustomControlRenderHelper.RenderCustomControl(builder, textBox, Values, IsReRender);
             CustomControlRenderHelper.RenderCustomControlDataHolding(this, builder, textBox, g, AddChild, OnConditionalDisplayHandleRequest, OnValueChanged, IsReRender);
+            builder.CloseComponent();
         }
 
         private void AddChild(object value) => Children.Add((ComponentBase)value);
@@ -184,8 +185,10 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
         {
             // rebuild text box fragment ........
             if (HasTextBox)
+            {
+                if (Children == null) Children = new List<ComponentBase>();
                 _fragmentTextBox = builder => BuildTextBox(builder, (CustomControlTextBoxModel)Controls[0]);
-
+            }
         }
 
         #endregion
