@@ -8,6 +8,7 @@ using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.CheckBox;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.DatePicker;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.DropList;
+using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.FileChooser;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.RadioGroup;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.TextArea;
 using MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.TextBox;
@@ -213,5 +214,16 @@ public class CustomFormTests : BunitContext
         Assert.Null(cut.FindComponent<CmpRadioGroup>().Instance.ControlValue);
         Assert.False(cut.FindComponent<CmpRadioGroup>().Instance.HasChanged);
         Assert.Empty(cut.FindAll("input[type=radio][checked]"));
+    }
+
+    [Fact]
+    public void FileChooserRendersItsButtonAndLoadsItsStylesheetAndScript()
+    {
+        var cut = Render<CmpFileChooser>(ps => ps.Add(p => p.ControlInfo, new CustomControlFileChooserModel { Id = "file", Caption = "Upload" }));
+
+        Assert.Equal("Upload", cut.Find("span.uploadbutton[role=button]").TextContent.Trim());
+        Assert.Equal("file", cut.Find("input[type=file]").Id);
+        Assert.EndsWith("/cmpfilechooser.css", (string)JSInterop.VerifyInvoke("jsFunctionsCore.loadCss").Arguments[0]);
+        Assert.EndsWith("/cmpfilechooser.js", (string)JSInterop.VerifyInvoke("jsFunctionsCore.loadJavascript").Arguments[0]);
     }
 }
