@@ -45,8 +45,13 @@ public class GridTests : BunitContext
 
         ClickPager(cut, "2");
         ClickPager(cut, "Previous");
+        ClickPager(cut, "Previous");
         Assert.Equal(new[] { "1", "2" }, Rows(cut));
         Assert.Equal(new[] { "1(current)", "2", "3" }, PageButtons(cut));
+
+        for (var i = 0; i < 6; i++) ClickPager(cut, "Next");
+        Assert.Equal(new[] { "11", "12" }, Rows(cut));
+        Assert.Equal(new[] { "4", "5", "6(current)" }, PageButtons(cut));
     }
 
     [Fact]

@@ -91,8 +91,8 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
                 __builder.AddAttribute(27, "style", "padding-right: 4px;");
                 __builder.OpenElement(28, "button");
                 __builder.AddAttribute(29, "class", "page-link");
-                // No lower-bound check here; the disabled class only styles the item, so the click
-                // still fires with curPage - 1.
+                // The disabled class only styles the item; updateList ignores a page outside 1 to
+                // totalPages, so the click does nothing on page 1.
                 __builder.AddAttribute(30, "onclick", EventCallback.Factory.Create<MouseEventArgs>(this, () => updateList(curPage - 1)));
                 __builder.AddContent(31, "Previous");
                 __builder.CloseElement();
@@ -148,9 +148,8 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
         {
             get
             {
-                // The header checkbox reflects only the first row's state, not whether every row
-                // is checked.
-                return (_rowChecks != null && _rowChecks.Length > 0) ? _rowChecks[0] : false;
+                // The header checkbox is checked only when every row is checked.
+                return (_rowChecks != null && _rowChecks.Length > 0) ? _rowChecks.All(c => c) : false;
             }
 
             set
@@ -212,7 +211,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
 
         public void updateList(int currentPage)
         {
-            if (Items == null) return;
+            if (Items == null || currentPage < 1 || currentPage > totalPages) return;
 
             // Skip with a negative count returns from the start, and past the end returns an empty
             // slice.
