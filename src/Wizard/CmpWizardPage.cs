@@ -46,12 +46,12 @@ namespace MitaLix.Common.Client.Blazor.Components.Wizard
         }
         /// <summary>
         /// Asks the OnCheckPageIsComplete handler whether the wizard may advance. The answer starts
-        /// as false, so a handler that sets nothing blocks moving forward.
+        /// as false, so a handler that sets nothing, or no handler, blocks moving forward.
         /// </summary>
         public bool CheckIfPageIsComplete()
         {
             var p = new WizardPageForwardCompletionCheckArgs { Page = this };
-            OnCheckPageIsComplete(p);
+            OnCheckPageIsComplete?.Invoke(p);
             System.Console.WriteLine($"CheckIfPageIsComplete:PageNumber={PageNumber}:isallowed={p.IsAllowedToMoveForward}");
             return p.IsAllowedToMoveForward;
 
