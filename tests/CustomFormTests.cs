@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net.Http;
 using System.Threading.Tasks;
@@ -81,11 +82,10 @@ public class CustomFormTests : BunitContext
         Assert.Equal("Upload", cut.Find(".uploadbutton").TextContent.Trim());
     }
 
-    [Fact]
-    public void StoredValueSetsInitialVisibilityAndEditsChangeIt()
-    {
-        // Straight in the form, not in a panel of its own: the root panel alone carries the callbacks.
-        var controls = new List<CustomControlBaseModel>
+    /// <summary>
+    /// Straight in the form, not in a panel of its own: the root panel alone carries the callbacks.
+    /// </summary>
+    private static List<CustomControlBaseModel> CheckHidesTextArea() => new List<CustomControlBaseModel>
         {
             new CustomControlCheckBoxModel
             {
@@ -105,7 +105,11 @@ public class CustomFormTests : BunitContext
             },
             new CustomControlTextAreaModel { Id = "ta" }
         };
-        var cut = RenderForm(controls, Values("chk", "True"));
+
+    [Fact]
+    public void StoredValueSetsInitialVisibilityAndEditsChangeIt()
+    {
+        var cut = RenderForm(CheckHidesTextArea(), Values("chk", "True"));
         Assert.False(IsShown(cut, "ta"));
 
         cut.Find("#chk").Change(false);
@@ -171,6 +175,36 @@ public class CustomFormTests : BunitContext
         Assert.Equal("d1", cut.Find("#drop").GetAttribute("value"));
         Assert.True(cut.Find("#r1").HasAttribute("checked"));
         Assert.Empty(cut.Instance.CollectFormValues());
+    }
+
+    [Fact]
+    public void ResetFormComputesTheNewControlsVisibilityFromTheNewValues()
+    {
+        var cut = RenderForm(CheckHidesTextArea(), Values("chk", "False"));
+        Assert.True(IsShown(cut, "ta"));
+
+        cut.Instance.ResetForm(CheckHidesTextArea(), Values("chk", "True"));
+
+        cut.WaitForAssertion(() => Assert.False(IsShown(cut, "ta")));
+    }
+
+    [Fact]
+    public void DatePickerKeepsIsoDatesUnderANonGregorianCulture()
+    {
+        var culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+        try
+        {
+            var cut = RenderForm(Panel(new CustomControlDatePickerModel { Id = "date" }), Values("date", "2024-02-03"));
+            Assert.Equal("2024-02-03", cut.Find("#date").GetAttribute("value"));
+
+            cut.Find("#date").Change("2025-01-02");
+            Assert.Equal("2025-01-02", cut.Instance.CollectFormValues().Single().Value);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
     }
 
     [Fact]

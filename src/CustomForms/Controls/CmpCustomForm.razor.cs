@@ -243,17 +243,18 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 		/// <summary>
 		/// Marshals onto the renderer's context so the call is allowed from outside it; clearing
 		/// IsReRender first makes the next render push InitialValue, ControlValue and IsHidden
-		/// again.
+		/// again, after the parameter-set logic has computed the new controls' visibility.
 		/// </summary>
 		public void ResetForm(IList<CustomControlBaseModel> controls, IList<CtrlWithValueModel> values)
 		{
-			this.InvokeAsync(() =>
+			this.InvokeAsync(async () =>
 			{
 				if (_pData != null) _pData.IsReRender = false;
 				ResetIsReRender(_pData?.Children);
 
 				this.FormControls = controls;
 				this.FormValues = values;
+				await OnParametersSetAsync();
 				this.StateHasChanged();
 			});
 		}

@@ -64,15 +64,15 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
 
         private DateTime? DeserializeValue(string ser)
         {
-            // Unparsable or blank text becomes null rather than throwing; parsing uses the current
-            // culture.
-            return string.IsNullOrWhiteSpace(ser) || !DateTime.TryParse(ser, out var val) ? (DateTime?) null : val;
+            // Unparsable or blank text becomes null rather than throwing; parsing uses the invariant
+            // culture, as SerializeValue writes.
+            return string.IsNullOrWhiteSpace(ser) || !DateTime.TryParse(ser, CultureInfo.InvariantCulture, DateTimeStyles.None, out var val) ? (DateTime?) null : val;
         }
 
         private string SerializeValue(DateTime? val)
         {
             // Time of day is dropped, e.g. 2020-05-07 14:30 serializes as "2020-05-07".
-            return val.HasValue ? val.Value.ToString("yyyy-MM-dd") : "";
+            return val.HasValue ? val.Value.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) : "";
         }
         #endregion
 
