@@ -43,7 +43,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             __builder.AddAttribute(5, "type", "checkbox");
             __builder.AddAttribute(6, "class", "cc form-check-input " + (_validationClass ?? ""));
             __builder.AddAttribute(7, "id", Id);
-            __builder.AddAttribute(8, "aria-describedby", HelpText ?? "");
+            __builder.AddAttribute(8, "aria-describedby", string.IsNullOrWhiteSpace(HelpText) ? "" : Id + "_help");
             // The checked binding goes through _boolValue, so every user toggle runs validation,
             // raises OnValueChanged and re-evaluates conditional display rules.
             __builder.AddAttribute(9, "checked", Microsoft.AspNetCore.Components.BindConverter.FormatValue(_boolValue));

@@ -39,7 +39,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             __builder.AddAttribute(9, "class", "form-control " + (_validationClass) + "");
             __builder.AddAttribute(10, "style", "max-width: " + (MaxWidth) + "");
             __builder.AddAttribute(11, "id", Id);
-            __builder.AddAttribute(12, "aria-describedby", (HelpText ?? ""));
+            __builder.AddAttribute(12, "aria-describedby", string.IsNullOrWhiteSpace(HelpText) ? "" : Id + "_help");
             // Value and change binder pair up as a two-way bind; SetUpdatesAttributeName tells the
             // renderer the browser updates "value" itself.
             __builder.AddAttribute(13, "value", BindConverter.FormatValue(_selectedId));
@@ -86,8 +86,6 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             {
                 __builder.AddContent(32, "        ");
                 __builder.OpenElement(33, "div");
-                // Matches the aria-describedby reference only when HelpText itself equals Id +
-                // "_help".
                 __builder.AddAttribute(34, "id", "" + (Id) + "_help");
                 __builder.AddAttribute(35, "class", "text-muted");
                 __builder.OpenElement(36, "small");

@@ -81,7 +81,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             builder.AddAttribute(9, "style", "max-width: " + MaxWidth);
             builder.AddAttribute(10, "class", "cc form-control " + _validationClass);
             builder.AddAttribute(11, "id", Id);
-            builder.AddAttribute(12, "aria-describedby", HelpText ?? "");
+            builder.AddAttribute(12, "aria-describedby", string.IsNullOrWhiteSpace(HelpText) ? "" : Id + "_help");
             builder.AddAttribute(13, "placeholder", "");
             builder.AddAttribute(14, "value", BindConverter.FormatValue(_stringValue));
             // The binder writes through _stringValue on change, so each committed edit runs the
