@@ -26,7 +26,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Common
         public string Class { get; set; }
         
 		/// <summary>
-		/// Stays null unless href begins with "#"; it is never cleared if href later changes.
+		/// Stays null unless href begins with "#"; set again each time the parameters change.
 		/// </summary>
 		private string targetId = null;
         private bool preventDefault = false;
@@ -51,6 +51,8 @@ namespace MitaLix.Common.Client.Blazor.Components.Common
         protected override void OnParametersSet()
         {
             string href = null;
+            targetId = null;
+            preventDefault = false;
             // Attributes holds every unmatched attribute passed to the component, so href arrives
             // here rather than as its own parameter.
             if (Attributes.ContainsKey("href"))
@@ -72,11 +74,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Common
             // Clicks on links without a "#" target do nothing here and rely on normal navigation.
             if (!string.IsNullOrEmpty(targetId))
             {
-                try
-                {
-                    await OnClickCallback.InvokeAsync(new MouseEventArgs());
-                }
-                catch {}
+                await OnClickCallback.InvokeAsync(new MouseEventArgs());
 
                 await JsInterop.InvokeVoidAsync("anchorLink.scrollIntoView", targetId);
                 System.Console.WriteLine($"Scroll::{targetId}");
