@@ -43,8 +43,8 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 
 		public void HandleOnValueChanged(string id)
 		{
-			var hiddenControl = FindDataHoldingControl(_pData?.Children, id);
-			if (hiddenControl != null)
+			var changedControl = FindDataHoldingControl(_pData?.Children, id);
+			if (changedControl != null)
 				Console.WriteLine("todo");
 			else
 				Console.WriteLine("Couldn't find control with value=" +(id??"NULL"));
@@ -132,24 +132,24 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 		/// Expects "id:bool", e.g. "a7:true" hides a7; the text after the colon is the hidden flag
 		/// itself, not visibility, and anything unparseable gives false, which shows the control.
 		/// </summary>
-		protected async Task HandleOnConditionalDisplayHandleRequest(string idWithIsIsVisible)
+		protected async Task HandleOnConditionalDisplayHandleRequest(string idWithIsHidden)
 		{
-			Console.WriteLine("OnConditionalDisplayHandleRequest::" + idWithIsIsVisible);
-			var ind = (idWithIsIsVisible??"").IndexOf(':');
+			Console.WriteLine("OnConditionalDisplayHandleRequest::" + idWithIsHidden);
+			var ind = (idWithIsHidden??"").IndexOf(':');
 			// Rejects a missing colon and an empty id (colon first).
 			if (ind<1) return;
 
-			var id = idWithIsIsVisible.Substring(0, ind);
+			var id = idWithIsHidden.Substring(0, ind);
 			// Throws if called before the panel has been captured, since _pData is not
 			// null-checked here.
 			var found = FindDataHoldingControl(_pData.Children, id);
 			if (found == null) return;
 
-			bool.TryParse(idWithIsIsVisible.Substring(ind + 1), out var b);
-			found.IsHidden = b;
+			bool.TryParse(idWithIsHidden.Substring(ind + 1), out var isHidden);
+			found.IsHidden = isHidden;
 			
 			await found.RefreshComponentAsync();
-			Console.WriteLine($"CtrlCustomForm:HandleOnConditionalDisplayHandleRequest:SetIsHidden(id={id}:b={b}");
+			Console.WriteLine($"CtrlCustomForm:HandleOnConditionalDisplayHandleRequest:SetIsHidden(id={id}:b={isHidden}");
 		}
 		/// <summary>
 		/// Depth-first search returning the first data-holding component with the id; every entry
@@ -166,12 +166,10 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 				{
 					var controlInfo = panelsChildCmpCustCtrl.ControlInfo as CustomControlDataHoldingModel;
 					if (controlInfo != null && (controlInfo.Id == id)) 
-						return (ICustomControl)panelControl;
+						return panelsChildCmpCustCtrl;
 				}
 				else if (panelsChildCmpCustCtrl.Children != null && panelsChildCmpCustCtrl.Children.Count>0)
 				{
-					//panel variable cast done only for compiler error avoidance
-					var panel = (CmpPanel)panelControl;
 					var found = FindDataHoldingControl(panelsChildCmpCustCtrl.Children, id);
 					if (found != null) return found;
 				}
@@ -271,10 +269,6 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls
 				panelsChildCmpCustCtrl.IsReRender = false;
 				ResetIsReRender(panelsChildCmpCustCtrl.Children);
 			}
-		}
-
-		public CmpCustomForm()
-		{
 		}
 	}
 }
