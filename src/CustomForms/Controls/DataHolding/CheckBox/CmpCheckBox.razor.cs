@@ -118,7 +118,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
 
         /// <summary>
         /// Without an attached text box this falls back to "text" plus the checkbox Id, e.g. Id
-        /// "chk1" gives "text1"... rather "textchk1".
+        /// "chk1" gives "textchk1".
         /// </summary>
         private string TextBoxId => HasTextBox ? ((Controls[0] as CustomControlTextBoxModel)?.Id ?? "") : "text" + Id;
 
@@ -188,8 +188,8 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
                         CustomControlRenderHelper.RenderCustomControl(builder, textBox, Values, IsReRender);
                         // Looks up the saved value for the text box by its Id; null when no value
                         // matches.
-                        var s = Values?.FirstOrDefault(g => g.Id == textBox.Id);
-                        CustomControlRenderHelper.RenderCustomControlDataHolding(this, builder, textBox, s, __value => Children.Add((ComponentBase)__value), OnConditionalDisplayHandleRequest, OnValueChanged, IsReRender);
+                        var textBoxValue = Values?.FirstOrDefault(g => g.Id == textBox.Id);
+                        CustomControlRenderHelper.RenderCustomControlDataHolding(this, builder, textBox, textBoxValue, __value => Children.Add((ComponentBase)__value), OnConditionalDisplayHandleRequest, OnValueChanged, IsReRender);
                         builder.CloseComponent();
                     };
                 }

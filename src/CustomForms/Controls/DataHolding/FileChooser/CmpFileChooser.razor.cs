@@ -110,7 +110,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
             return null;
         }
 
-        private string SerializeValue(string bob)
+        private string SerializeValue(string val)
         {
             return null;
         }

@@ -49,7 +49,7 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
                 __builder.OpenElement(12, "input");
                 // Only the first radio carries the extra class, so a group with several items gets
                 // it once; reference comparison picks that exact item instance.
-                __builder.AddAttribute(13, "class", "form-check-input " + ((object)listItem == (object)listItems[0] ? "_validationClass" : ""));
+                __builder.AddAttribute(13, "class", "form-check-input " + (listItem == listItems[0] ? "_validationClass" : ""));
                 __builder.AddAttribute(14, "type", "radio");
                 __builder.AddAttribute(15, "checked", _selectedId == listItem.Id);
                 // All radios share the control Id as their name, which makes the browser keep at
@@ -86,15 +86,15 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHoldi
 
         private void BuildTextBox(RenderTreeBuilder builder, CustomControlTextBoxModel textBox)
         {
-            // Looks up the stored value for the text box by its id; g stays null when Values is
-            // null or holds no match.
-            var g = Values?.FirstOrDefault(v => v.Id == textBox.Id);
+            // Looks up the stored value for the text box by its id; textBoxValue stays null when
+            // Values is null or holds no match.
+            var textBoxValue = Values?.FirstOrDefault(v => v.Id == textBox.Id);
 
             // The render helpers add the text box's attributes between the open and close calls,
             // so the order of these lines matters.
             builder.OpenComponent<MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.DataHolding.TextBox.CmpTextBox>(1);
             CustomControlRenderHelper.RenderCustomControl(builder, textBox, Values, IsReRender);
-            CustomControlRenderHelper.RenderCustomControlDataHolding(this, builder, textBox, g, AddChild, OnConditionalDisplayHandleRequest, OnValueChanged, IsReRender);
+            CustomControlRenderHelper.RenderCustomControlDataHolding(this, builder, textBox, textBoxValue, AddChild, OnConditionalDisplayHandleRequest, OnValueChanged, IsReRender);
             builder.CloseComponent();
         }
 
