@@ -27,8 +27,8 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Helpers
             foreach (var control in controls)
             {
                 //add control
-                var customControler = Controls.Entities.CustomControlTypeMapper.GetCustomControlType(control);
-                builder.OpenComponent(0, customControler);
+                var controlType = Controls.Entities.CustomControlTypeMapper.GetCustomControlType(control);
+                builder.OpenComponent(0, controlType);
 
                 //add conmon parameters
                 RenderCustomControl(builder, control, values, isReRender);

@@ -33,13 +33,13 @@ namespace MitaLix.Common.Client.Blazor.Components.CustomForms.Controls.Layout
         {
             get
             {
-                string v = (this.ControlInfo as CustomControlPanelModel)?.LineHeight;
+                string lineHeight = (this.ControlInfo as CustomControlPanelModel)?.LineHeight;
 
                 // Emits no style when LineHeight is unset, so the card inherits its line height.
-                if (string.IsNullOrWhiteSpace(v))
+                if (string.IsNullOrWhiteSpace(lineHeight))
                     return "";
 
-                return $"line-height: {v}; ";
+                return $"line-height: {lineHeight}; ";
             }
         }
 
