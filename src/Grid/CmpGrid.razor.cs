@@ -178,7 +178,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
 
         protected override async Task OnInitializedAsync()
         {
-            await jSRuntime.InvokeVoidAsync("jsFunctionsCore.loadCss", "_content/Common.Client.Blazor.Components/css/Grid/grid.css");
+            await jsRuntime.InvokeVoidAsync("jsFunctionsCore.loadCss", "_content/Common.Client.Blazor.Components/css/Grid/grid.css");
 
             // Defaults are applied here, after the setter may already have run ResetList with zero
             // values, so the list is reset again below.
@@ -196,7 +196,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
             ItemList = _items == null ? null : _items.Skip((curPage - 1) * NumPerPage).Take(NumPerPage);
             // Max guards against division by zero. Example: 11 items, 5 per page gives
             // ceiling(2.2) = 3 pages; an empty list gives 0.
-            totalPages = _items == null ? 1 : (int)System.Math.Ceiling((decimal)(_items.Count()) / (decimal)System.Math.Max(1, NumPerPage));
+            totalPages = _items == null ? 1 : (int)System.Math.Ceiling((decimal)(_items.Count()) / System.Math.Max(1, NumPerPage));
 
             _rowChecks = _items == null ? new bool[0] : new bool[_items.Count()];
 
@@ -242,7 +242,7 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
         }
 
         [Inject]
-        IJSRuntime jSRuntime { get; set; }
+        IJSRuntime jsRuntime { get; set; }
 
         private bool[] _rowChecks = new bool[0];
     }
