@@ -12,15 +12,15 @@ namespace MitaLix.Common.Client.Blazor.Components.Modal
         /// <summary>
         /// Yes/No confirmation that uses the question icon.
         /// </summary>
-        public static async Task<ModalAreYouSureResult> ShowAreYouSure(this IModalService Modal, string title, string message)
+        public static async Task<ModalAreYouSureResult> ShowAreYouSure(this IModalService modal, string title, string message)
         {
-            return await ShowConfirm(Modal, title, message, "Yes", "No", eModalIcon.Question);
+            return await ShowConfirm(modal, title, message, "Yes", "No", eModalIcon.Question);
         }
-        public static async Task<ModalAreYouSureResult> ShowConfirm(this IModalService Modal, string title, string message, string yesButtonTitle, string noButtonTitle, eModalIcon icon = eModalIcon.Question)
+        public static async Task<ModalAreYouSureResult> ShowConfirm(this IModalService modal, string title, string message, string yesButtonTitle, string noButtonTitle, eModalIcon icon = eModalIcon.Question)
         {
             // Header and close button are hidden, so the dialog can only be answered with its own
             // buttons. The icon is passed as the enum member's name.
-            return await ShowModal<ModalAreYouSure, ModalAreYouSureResult>(Modal, title, new Dictionary<string, string>() {
+            return await ShowModal<ModalAreYouSure, ModalAreYouSureResult>(modal, title, new Dictionary<string, string>() {
                 { "Message", message },
                 { "YesButtonTitle", yesButtonTitle },
                 { "NoButtonTitle", noButtonTitle },
@@ -36,17 +36,17 @@ namespace MitaLix.Common.Client.Blazor.Components.Modal
             where R : class, IModalReturnResult
         {
 
-            var mpParameters = new ModalParameters();
+            var modalParameters = new ModalParameters();
             if (parameters != null)
             {
                 foreach (var kvp in parameters)
-                    mpParameters.Add(kvp.Key, kvp.Value);
+                    modalParameters.Add(kvp.Key, kvp.Value);
             }
             var options = new ModalOptions();
             // Null options leave the Blazored defaults unchanged.
             if (modalOptions?.HideCloseX ?? false) options.HideCloseButton = true;
             if (modalOptions?.HideTitle ?? false) options.HideHeader = true;
-            var modalRef = modal.Show<T>(title, mpParameters, options);
+            var modalRef = modal.Show<T>(title, modalParameters, options);
 
             var response = (await modalRef.Result)?.Data;
 
