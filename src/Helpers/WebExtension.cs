@@ -37,10 +37,9 @@ namespace MitaLix.Common.Client.Blazor.Components.Helpers
             var uri = new Uri(navManager.Uri);
             var querystrings = QueryHelpers.ParseQuery(uri.Query);
 
-            var paramValue = querystrings.TryGetValue(parameterName, out var paramValueString)
+            return querystrings.TryGetValue(parameterName, out var paramValueString)
                 ? paramValueString.FirstOrDefault()
                 : null;
-            return paramValue;
         }
         /// <summary>
         /// Missing, blank or non-numeric values all give 0, so 0 cannot be told apart from "not
