@@ -11,9 +11,7 @@ namespace Common.Client.Blazor.Components.TabControl
             // shown.
             if (Parent.ActivePage == this)
             {
-                {
-                    __builder.AddContent(0, ChildContent);
-                }
+                __builder.AddContent(0, ChildContent);
             }
         }
 
@@ -21,7 +19,7 @@ namespace Common.Client.Blazor.Components.TabControl
         public string Text { get; set; }
 
         [CascadingParameter]
-        Common.Client.Blazor.Components.TabControl.CmpTabControl Parent { get; set; }
+        CmpTabControl Parent { get; set; }
 
         [Parameter]
         public RenderFragment ChildContent { get; set; }
