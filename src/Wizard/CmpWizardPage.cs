@@ -50,10 +50,10 @@ namespace MitaLix.Common.Client.Blazor.Components.Wizard
         /// </summary>
         public bool CheckIfPageIsComplete()
         {
-            var p = new WizardPageForwardCompletionCheckArgs { Page = this };
-            OnCheckPageIsComplete?.Invoke(p);
-            System.Console.WriteLine($"CheckIfPageIsComplete:PageNumber={PageNumber}:isallowed={p.IsAllowedToMoveForward}");
-            return p.IsAllowedToMoveForward;
+            var args = new WizardPageForwardCompletionCheckArgs { Page = this };
+            OnCheckPageIsComplete?.Invoke(args);
+            System.Console.WriteLine($"CheckIfPageIsComplete:PageNumber={PageNumber}:isallowed={args.IsAllowedToMoveForward}");
+            return args.IsAllowedToMoveForward;
 
         }
     }
