@@ -213,8 +213,6 @@ namespace MitaLix.Common.Client.Blazor.Components.Grid
         {
             if (Items == null || currentPage < 1 || currentPage > totalPages) return;
 
-            // Skip with a negative count returns from the start, and past the end returns an empty
-            // slice.
             ItemList = Items.Skip((currentPage - 1) * NumPerPage).Take(NumPerPage);
             curPage = currentPage;
 
